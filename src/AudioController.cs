@@ -45,13 +45,10 @@ public class AudioController : MonoBehaviour
 		{
 			clips.Add(music[i].name, music[i]);
 		}
-		// Stored volumes are steps from 0 to 10. Music is scaled down to 80%. Update overwrites
-		// these from the volume fields on the next frame.
-		soundSource.volume = PlayerPrefs.GetInt("SoundVolume", 10) / 10.0f;
-		foreach (var item in musicSources)
-		{
-			item.source.volume = (PlayerPrefs.GetInt("MusicVolume", 10) / 10.0f) * 0.8f;
-		}
+		// Stored volumes are steps from 0 to 10. Update puts them into the sources, music scaled
+		// down to 80%.
+		soundVolume = PlayerPrefs.GetInt("SoundVolume", 10) / 10.0f;
+		musicVolume = PlayerPrefs.GetInt("MusicVolume", 10) / 10.0f;
 	}
 
 	private void Update()

@@ -423,9 +423,9 @@ public class EventController : MonoBehaviour
 				text = "Today's date is#unknown!";
 			}
 			DialogText dialogText = new DialogText(actions[0].value, "You", text);
-			// The generated text is stored under the action's value as its id. Dictionary.Add
-			// throws if that id already exists.
-			GameManager.General.dialogTexts.Add(actions[0].value, dialogText);
+			// The generated text is stored under the action's value as its id, replacing the one
+			// from an earlier look at the date.
+			GameManager.General.dialogTexts[actions[0].value] = dialogText;
 			busy = false;
 		}
 

@@ -7,7 +7,7 @@ using UnityEngine;
 public static class ExtensionMethods
 {
 
-	public static Transform[] GetChildren(Transform t)
+	public static Transform[] GetChildren(this Transform t)
 	{
 		Transform[] newArray = new Transform[t.childCount];
 		for (int i = 0; i < t.childCount; i++)
@@ -17,7 +17,7 @@ public static class ExtensionMethods
 		return newArray;
 	}
 
-	public static GameObject[] GetChildrenAsGameObjects(Transform t)
+	public static GameObject[] GetChildrenAsGameObjects(this Transform t)
 	{
 		GameObject[] newArray = new GameObject[t.childCount];
 		for (int i = 0; i < t.childCount; i++)

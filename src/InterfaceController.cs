@@ -17,7 +17,7 @@ public class InterfaceController : MonoBehaviour
 		inputBox.gameObject.SetActive(false);
 	}
 
-	public void ShowDialogBox(string ids, bool specific)
+	public void ShowDialogBox(string ids, bool specific = false)
 	{
 		// A show request while a dialog is already open is ignored rather than queued.
 		if (!dialogBox.gameObject.activeSelf)

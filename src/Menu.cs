@@ -61,7 +61,7 @@ public class Menu : MonoBehaviour {
 		}
 		
 		// Ignores input during a scene fade so a second press cannot queue another switch.
-		if(GameManager.Scene.state != SceneState.Idle) {
+		if(GameManager.Scene.state != SceneState.Idling) {
 			return;
 		}
 		

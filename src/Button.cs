@@ -1,0 +1,11 @@
+public enum Button
+{
+	Up,
+	Down,
+	Left,
+	Right,
+	A,
+	B,
+	Start,
+	Any
+}

@@ -1,0 +1,7 @@
+public enum DialogBoxState
+{
+	Hidden,
+	Progressing,
+	Paused,
+	Shifting
+}

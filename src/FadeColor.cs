@@ -1,0 +1,5 @@
+public enum FadeColor
+{
+	Black,
+	White
+}

@@ -1,0 +1,8 @@
+public enum FadeState
+{
+	IdlingIn,
+	FadingOut,
+	IdlingOut,
+	Waiting,
+	FadingIn
+}

@@ -1,0 +1,5 @@
+public enum InteractionManner
+{
+	Button,
+	NoInteraction
+}

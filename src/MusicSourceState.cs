@@ -1,0 +1,9 @@
+public enum MusicSourceState
+{
+	Stopped,
+	Playing,
+	Pausing,
+	Paused,
+	Resuming,
+	Stopping
+}

@@ -1,0 +1,6 @@
+public enum SceneState
+{
+	Idling,
+	SwitchingPart,
+	SwitchingScene
+}

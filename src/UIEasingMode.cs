@@ -1,0 +1,6 @@
+public enum UIEasingMode
+{
+	In,
+	Out,
+	InOut
+}
