@@ -54,7 +54,7 @@ public static class Program
 
 	/// <summary>
 	/// Runs one command: "KEY[+KEY...] [N]" holds keys for N frames and lets go for one, "wait S"
-	/// runs S seconds, "axis NAME VALUE" sets a gamepad axis.
+	/// runs S seconds, "axis NAME VALUE" sets a gamepad axis, "seed N" seeds the random numbers.
 	/// </summary>
 	public static void Run(string command)
 	{
@@ -62,6 +62,11 @@ public static class Program
 		if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds))
 		{
 			Frames((int)Math.Round(seconds * 60));
+			return;
+		}
+		if (words[0] == "seed" && words.Length == 2 && int.TryParse(words[1], out int seed))
+		{
+			UnityEngine.Random.InitState(seed);
 			return;
 		}
 		if (words[0] == "axis" && words.Length == 3 && float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value))

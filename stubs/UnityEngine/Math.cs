@@ -252,6 +252,11 @@ namespace UnityEngine
 	{
 		private static System.Random random = new System.Random();
 
+		public static void InitState(int seed)
+		{
+			random = new System.Random(seed);
+		}
+
 		/// <summary>A value from 0 to 1, both included.</summary>
 		public static float value { get { return (float)random.Next(0, (1 << 24) + 1) / (1 << 24); } }
 
