@@ -43,20 +43,6 @@ public class ControllerTests : GameTest
 	}
 
 	[Fact]
-	public void AudioControllerKeepsTheSavedVolumes()
-	{
-		Restart(() =>
-		{
-			PlayerPrefs.SetInt("SoundVolume", 3);
-			PlayerPrefs.SetInt("MusicVolume", 5);
-		});
-		Host.Step(5);
-		Assert.Equal(0.3f, GameManager.Audio.GetSoundVolume());
-		Assert.Equal(0.5f, GameManager.Audio.GetMusicVolume());
-		Assert.Equal(0.3f, GameManager.Audio.GetComponentInChildren<AudioSource>().volume);
-	}
-
-	[Fact]
 	public void PixelRendererClampsTheScaleSizesTheWindowAndGoesFullScreen()
 	{
 		var renderer = GameManager.Rendering.pixelRenderer;

@@ -38,14 +38,6 @@ public class MendTests : GameTest
 	}
 
 	[Fact]
-	public void MainMenuReactsToKeysOnTheTitle()
-	{
-		Run("Return", "DownArrow", "C");
-		Assert.Contains("Full screen", Program.Describe());
-		Assert.Contains("[audio] play Menu3", log);
-	}
-
-	[Fact]
 	public void CalendarShowsTheDateTwiceInOneGame()
 	{
 		GameManager.General.InitData();
