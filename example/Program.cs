@@ -11,9 +11,13 @@ public static class Program
 {
 	private const string PrefsFile = "PlayerPrefs.txt";
 
-	public static void Main()
+	/// <summary>
+	/// The arguments are the names of the connected gamepads, as a device would give them.
+	/// </summary>
+	public static void Main(string[] args)
 	{
 		RegisterScenes();
+		Host.SetJoystickNames(args);
 		Host.LoadPrefs(PrefsFile);
 		Host.Load("TitleScreen");
 		Host.Step();
