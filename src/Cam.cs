@@ -177,11 +177,11 @@ public class Cam : MonoBehaviour
 	public void StopShaking()
 	{
 		// Returns the rig to rest. The camera keeps z = -1 so it stays in front of the sprites.
-		// CancelInvoke also cancels every other pending Invoke here, including a delayed
-		// FadeInvoke.
+		// Only the shaking and its timed stop are cancelled, so a delayed FadeInvoke still runs.
 		camera.transform.localPosition = Vector3.back;
 		interfaceElements.localPosition = Vector3.zero;
-		CancelInvoke();
+		CancelInvoke("Shaking");
+		CancelInvoke("StopShaking");
 		GameManager.Event.busy = false;
 	}
 

@@ -26,7 +26,7 @@ public class Flicker : MonoBehaviour
     private void Dark()
     {
         // Shows the resting state for 0.1 seconds, then goes back to deciding in Light.
-        spriteRenderer.enabled = invert;
+        spriteRenderer.enabled = !invert;
         Invoke("Light", 0.1f);
     }
 
@@ -35,7 +35,7 @@ public class Flicker : MonoBehaviour
         // Each check has a 40% chance to flash; otherwise it waits 0.25 seconds and checks again.
         if (Random.value < 0.4f)
         {
-            spriteRenderer.enabled = !invert;
+            spriteRenderer.enabled = invert;
             Invoke("Dark", 0.1f);
         }
         else

@@ -80,7 +80,8 @@ public class PixelRenderer : MonoBehaviour
     {
         if(showFrameRate)
         {
-            frameRateUpdateTimer += Time.deltaTime;
+            // OnGUI runs for several events a frame; only the Repaint one counts the time.
+            if(Event.current.type == EventType.Repaint) { frameRateUpdateTimer += Time.deltaTime; }
             if(frameRateUpdateTimer >= 1)
             {
                 frameRateUpdateTimer -= 1;
@@ -170,7 +171,7 @@ public class PixelRenderer : MonoBehaviour
         // Centres the scaled image. Example: a 160x144 native image at x3 is 480x432, so on a
         // 1920x1080 output it is placed at (720, 324).
         upscaledResolutionRect = new Rect((CalculateScreenResolution().x - (this.nativeResolution.x * upscaleFactor)) / 2, (CalculateScreenResolution().y - (this.nativeResolution.y * upscaleFactor)) / 2, this.nativeResolution.x * upscaleFactor, this.nativeResolution.y * upscaleFactor);
-        if(finalRenderTexture != null) { finalRenderTexture.Release(); }
+        if(finalRenderTexture != null) { finalRenderTexture.Release(); Destroy(finalRenderTexture); }
         // The output texture matches whatever CalculateScreenResolution reports for the current
         // mode, so it has to be recreated after every change.
         finalRenderTexture = new RenderTexture((int)CalculateScreenResolution().x, (int)CalculateScreenResolution().y, 0);

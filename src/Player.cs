@@ -109,6 +109,8 @@ public class Player : MonoBehaviour
             {
                 state = PlayerState.Idling;
                 shadow.SetActive(false);
+                // The extras sprites of a Cat or Mouse jump end with it, so a later Move animates.
+                if(shape == PlayerShape.Cat || shape == PlayerShape.Mouse) { usingSpriteFromExtras = false; }
                 // The end of every scripted move, jump or shake clears Event.busy, which is what
                 // lets the event system continue.
                 GameManager.Event.busy = false;
@@ -127,7 +129,7 @@ public class Player : MonoBehaviour
                         // past it.
                         transform.position = moveEnd;
                         state = PlayerState.Idling;
-                        spriteAnimation.Play(state.ToString() + "_" + direction.ToString(), (int)shape);
+                        Idle();
                         GameManager.Event.busy = false;
                     }
                     break;
@@ -138,7 +140,7 @@ public class Player : MonoBehaviour
                     {
                         transform.position = moveEnd;
                         state = PlayerState.Idling;
-                        spriteAnimation.Play(state.ToString() + "_" + direction.ToString(), (int)shape);
+                        Idle();
                         GameManager.Event.busy = false;
                     }
                     break;
@@ -149,7 +151,7 @@ public class Player : MonoBehaviour
                     {
                         transform.position = moveEnd;
                         state = PlayerState.Idling;
-                        spriteAnimation.Play(state.ToString() + "_" + direction.ToString(), (int)shape);
+                        Idle();
                         GameManager.Event.busy = false;
                     }
                     break;
@@ -160,7 +162,7 @@ public class Player : MonoBehaviour
                     {
                         transform.position = moveEnd;
                         state = PlayerState.Idling;
-                        spriteAnimation.Play(state.ToString() + "_" + direction.ToString(), (int)shape);
+                        Idle();
                         GameManager.Event.busy = false;
                     }
                     break;
@@ -194,7 +196,7 @@ public class Player : MonoBehaviour
 
             if(x && y)
             {
-                state = PlayerState.Idling;
+                Idle();
                 GameManager.Event.busy = false;
             }
         }
@@ -565,17 +567,17 @@ public class Player : MonoBehaviour
     public void Move2(int x, int y)
     {
         state = PlayerState.Translating2;
-        if(Mathf.Abs(x) > Mathf.Abs(y))
+        if(Mathf.Abs(x - transform.position.x) > Mathf.Abs(y - transform.position.y))
         {
-            direction = x < 0 ? Direction.Left : Direction.Right;
+            direction = x < transform.position.x ? Direction.Left : Direction.Right;
         }
         else
         {
-            direction = y < 0 ? Direction.Down : Direction.Up;
+            direction = y < transform.position.y ? Direction.Down : Direction.Up;
         }
         moveStart = transform.position;
         // The target is given in absolute world coordinates, not as an offset. The dominant axis
-        // sets the facing, and a tie is treated as vertical.
+        // of the travel sets the facing, and a tie is treated as vertical.
         moveEnd = new Vector3(x, y);
         moveVector = new Vector3(x - transform.position.x, y - transform.position.y);
         if(shape < PlayerShape.Cheese || shape > PlayerShape.Pizza) // I don't feel like writing this if statement! ><

@@ -67,6 +67,15 @@ public class EventTests : GameTest
 		Assert.Equal(Vector3.zero, graphics.localPosition);
 		Assert.Contains((MyEventActionType.Delay, 1f), shake);
 		Assert.InRange(shake.Count(s => s.Item1 == MyEventActionType.ShakePlayer && s.Item2 != 0), 11, 12);
+		// A Cat's jump leaves no fixed sprite behind, a move faces the way it travels, and Cheese
+		// ends its move on its own idle sprite.
+		var animation = graphics.GetComponent<SpriteAnimation>();
+		Begin("ChangePlayer 0", "JumpPlayer2 200, -56", "MovePlayer Left, 16", "MovePlayer2 150, -50", "SetPlayerShape Cheese", "MovePlayer Right, 16");
+		var moves = Finish(() => (p.state, animation.clip.name));
+		Assert.Contains((PlayerState.Translating, "Moving_Left"), moves);
+		Assert.Contains((PlayerState.Translating2, "Moving_Left"), moves);
+		Host.Step(60);
+		Assert.Equal("Player_36", graphics.GetComponent<SpriteRenderer>().sprite.name);
 	}
 
 	[Fact]
@@ -107,6 +116,11 @@ public class EventTests : GameTest
 		Assert.Contains(trace, t => t.Item1 == MyEventActionType.Delay && t.Item5 != 0);
 		Assert.InRange(trace.Count(t => t.Item1 == MyEventActionType.ShakeCam && t.Item5 != 0), 11, 12);
 		Assert.Equal(Vector3.back, view.localPosition);
+		// Stopping the shake leaves the fade-in that is waiting to start.
+		Begin("FadeOut 0.1, Black", "StartShakeCam", "Delay 0.2", "FadeIn 0.25", "StopShakeCam");
+		Finish(() => 0);
+		Host.Step(30);
+		Assert.Equal(FadeState.IdlingIn, cam.fadeState);
 	}
 
 	[Fact]

@@ -73,16 +73,20 @@ public class SceneryTests : GameTest
 			["Glitch"] = () => glitch.GetChild(1).GetComponent<SpriteRenderer>().enabled,
 		};
 		var seen = sampled.Keys.ToDictionary(k => k, k => new HashSet<object>());
+		int glowing = 0;
 		for (int i = 0; i < 180; i++)
 		{
 			Host.Step();
 			foreach (var probe in sampled)
 				seen[probe.Key].Add(probe.Value());
+			glowing += (bool)sampled["Flicker"]() ? 1 : 0;
 		}
 		Assert.Contains("Level_25", seen["BedHead"]);
 		Assert.True(seen["BedHead"].Count > 1);
 		Assert.True(seen["Candle"].Count > 2);
 		Assert.Equal(2, seen["Flicker"].Count);
+		// The glow rests lit and flashes off.
+		Assert.True(glowing > 120);
 		Assert.Equal(new object[] { -122f, -121f, -120f, -119f, -118f }, seen["Hover"].OrderBy(y => y));
 		Assert.Equal(64, seen["Rain"].Count);
 		Assert.All(seen["Rain"], p => Assert.Equal(128, ((Vector3)p).y - ((Vector3)p).x));

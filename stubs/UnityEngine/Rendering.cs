@@ -184,6 +184,20 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>
+	/// The host sends OnGUI once a frame, as its Repaint event.
+	/// </summary>
+	public sealed class Event
+	{
+		public static readonly Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
+	public enum EventType
+	{
+		Repaint
+	}
+
 	public static class Gizmos
 	{
 		public static Color color;
