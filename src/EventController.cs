@@ -422,10 +422,9 @@ public class EventController : MonoBehaviour
 				print(e);
 				text = "Today's date is#unknown!";
 			}
-			DialogText dialogText = new DialogText(actions[0].value, "You", text);
 			// The generated text is stored under the action's value as its id, replacing the one
 			// from an earlier look at the date.
-			GameManager.General.dialogTexts[actions[0].value] = dialogText;
+			GameManager.General.dialogTexts[actions[0].value] = new DialogText(actions[0].value, "You", text);
 			busy = false;
 		}
 

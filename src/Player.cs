@@ -211,14 +211,14 @@ public class Player : MonoBehaviour
                     // player slide around corners.
                     if(GameManager.Input.GetButton(Button.Left)) { x = -1; } // Some horizontal input buffering
                     else if(GameManager.Input.GetButton(Button.Right)) { x = 1; }
-                    Move((Vector2)new Vector2(x * timeMultiplier, timeMultiplier * (direction == Direction.Up ? 1 : -1)));
+                    Move(new Vector2(x * timeMultiplier, timeMultiplier * (direction == Direction.Up ? 1 : -1)));
                 }
                 else if(direction == Direction.Left || direction == Direction.Right)
                 {
                     int y = 0;
                     if(GameManager.Input.GetButton(Button.Up)) { y = 1; } // Some vertical input buffering
                     else if(GameManager.Input.GetButton(Button.Down)) { y = -1; }
-                    Move((Vector2)new Vector2(timeMultiplier * (direction == Direction.Left ? -1 : 1), y * timeMultiplier));
+                    Move(new Vector2(timeMultiplier * (direction == Direction.Left ? -1 : 1), y * timeMultiplier));
                 }
                 // Releasing any direction returns to Idling for this frame. The idle block below
                 // then picks a new direction straight away if another button is still held.

@@ -14,8 +14,7 @@ public class Rain : MonoBehaviour
     {
         // Scales frame time to 60-per-second ticks, so the loop runs at the same speed at any
         // frame rate.
-        float multiplier = Time.deltaTime * 60;
-        timer += multiplier;
+        timer += Time.deltaTime * 60;
 
         // Wraps every 64 ticks; at 64 the child is back at its start.
         if (timer >= 64)
