@@ -259,7 +259,7 @@ public class DialogBox : MonoBehaviour
         }
 
         //Loops through all the lines in the box.
-        for (int l = 0; l < 5; l++)
+        for (int l = 0; l < lines.Length; l++)
         {
             //Sets the line active again.
             lines[l].gameObject.SetActive(true);
@@ -273,7 +273,7 @@ public class DialogBox : MonoBehaviour
         }
 
         //Loads the entire text into the Dialog Box.
-        for (int l = 0; l < 5; l++)
+        for (int l = 0; l < lines.Length; l++)
         {
             //Sets the line active again.
             lines[l].gameObject.SetActive(true);
