@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class MendTests : GameTest
+public class InterfaceTests : GameTest
 {
 	private static void ReadDialog()
 	{
